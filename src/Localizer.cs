@@ -46,9 +46,9 @@ public class Localizer : MonoBehaviour {
 	/// Start this instance.
 	/// </summary>
 	void Start () {
-		// Every start stores defaultLang over any saved choice, so the read below always returns
-		// it.
-		PlayerPrefs.SetInt ("Language", defaultLang);
+		// defaultLang is stored only until a choice is saved, so a saved choice is kept.
+		if (!PlayerPrefs.HasKey ("Language"))
+			PlayerPrefs.SetInt ("Language", defaultLang);
 		
 		int l = PlayerPrefs.GetInt ("Language");
 
