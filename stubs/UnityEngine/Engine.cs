@@ -258,7 +258,7 @@ namespace UnityEngine {
 
 	public enum KeyCode { Escape, L }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch {
 		public TouchPhase phase;

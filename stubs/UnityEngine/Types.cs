@@ -35,8 +35,6 @@ namespace UnityEngine {
 		public static Vector3 operator * (Vector3 a, float f) { return new Vector3 (a.x * f, a.y * f, a.z * f); }
 
 		public static Vector3 operator * (float f, Vector3 a) { return a * f; }
-
-		public override string ToString () { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Quaternion {
@@ -46,7 +44,7 @@ namespace UnityEngine {
 		public static Color black, blue, yellow;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, UpperRight, MiddleLeft, MiddleRight, LowerLeft, LowerRight }
 
 	public static class Mathf {
 		public static float Clamp (float value, float min, float max) { return Math.Max (min, Math.Min (max, value)); }
