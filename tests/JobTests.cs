@@ -248,6 +248,8 @@ public class JobTests : Play {
 		Launch ();
 		StartRound ();
 		Engine.Run (9.7f);
+		// The internet check gives up after 5 s of game time: the clock waits for this machine's answer.
+		Manager.Pause ();
 		Until (() => log.ToString ().Contains ("Score submitted"));
 		Until (() => !PlayerPrefs.HasKey ("PlayData_0"));
 		Get<MenuManager> ("MenuManager").ShowHighScoreMenu ();

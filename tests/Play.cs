@@ -22,14 +22,18 @@ public abstract class Play : IDisposable {
 		var server = new TcpListener (IPAddress.Loopback, 0);
 		server.Start ();
 		new Thread (() => {
-			while (true)
-				using (TcpClient client = server.AcceptTcpClient ()) {
-					NetworkStream stream = client.GetStream ();
-					string request = new StreamReader (stream).ReadLine ();
-					string body = request.Contains ("humans.txt") ? "Google is built by people" : "127.0.0.1";
-					byte[] answer = Encoding.ASCII.GetBytes ("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
-					stream.Write (answer, 0, answer.Length);
-				}
+			while (true) {
+				TcpClient client = server.AcceptTcpClient ();
+				new Thread (() => {
+					using (client) {
+						NetworkStream stream = client.GetStream ();
+						string request = new StreamReader (stream).ReadLine ();
+						string body = request.Contains ("humans.txt") ? "Google is built by people" : "127.0.0.1";
+						byte[] answer = Encoding.ASCII.GetBytes ("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
+						stream.Write (answer, 0, answer.Length);
+					}
+				}) { IsBackground = true }.Start ();
+			}
 		}) { IsBackground = true }.Start ();
 		HttpClient.DefaultProxy = new WebProxy ("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
 	}

@@ -73,7 +73,8 @@ public class RuleTests : Play {
 	public void OnlyRoundsTheLeaderboardAcceptedAreCleared () {
 		PlayerPrefs.SetString ("PlayerName", "Sara");
 		Launch ();
-		// Time stands still, so the sign-in due a second after the start has not come yet.
+		// Time stands still, so the sign-in due a second after the start has not come yet, and the
+		// internet check, which gives up after 5 s of game time, waits for this machine's answer.
 		Manager.Pause ();
 		Manager.googleOnline = true;
 		Until (() => PlayerPrefs.HasKey ("ipAddress"));
@@ -84,6 +85,7 @@ public class RuleTests : Play {
 		Assert.Equal ("127.0.0.1", kept.ipAddress);
 		Manager.Resume ();
 		Engine.Run (1);
+		Manager.Pause ();
 		Manager.SendMessage ("SendData", Score.GeneratePlayData ());
 		Until (() => !PlayerPrefs.HasKey ("PlayData_0"));
 		Assert.False (PlayerPrefs.HasKey ("PlayData_1"));
