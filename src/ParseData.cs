@@ -58,7 +58,7 @@ public class ParseData : MonoBehaviour {
 	IEnumerator GetIP() {
 		WWW _ipAddress = new WWW("http://wtfismyip.com/text");
 		yield return _ipAddress;
-		if(_ipAddress.isDone) {
+		if(_ipAddress.isDone && string.IsNullOrEmpty(_ipAddress.error)) {
 			ipAddress = _ipAddress.text;
 			PlayerPrefs.SetString("ipAddress",ipAddress);
 		} else {
@@ -160,7 +160,7 @@ public class ParseData : MonoBehaviour {
 			yield return 0;
 		}
 			
-		if (web.text.Contains("Google")) {
+		if (web.isDone && web.text.Contains("Google")) {
 			cond = true;
 		}
 		else {

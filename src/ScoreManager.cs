@@ -180,7 +180,8 @@ public class ScoreManager : MonoBehaviour
 			SendMessage ("Query", 3);
 			scoreTableTitle.text = localizer.GetDynamicText (localizer.highScoreMode[2]);
 		}
-		queryType = type;
+		if (type != 0)
+			queryType = type;
 	}
 
 	void SetScoreTableScore (string scores)

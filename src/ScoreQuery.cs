@@ -16,11 +16,13 @@ public class ScoreQuery : MonoBehaviour {
 	}
 	
     void Update () {
-   		if (execute) {
+		lock (this) {
+   			if (execute) {
 				gameObject.SendMessage("SetScoreTableScore",scoreString);
 				gameObject.SendMessage("SetScoreTableName",nameString);
 				execute = false;
 			}
+		}
 	}
 	
     void Query (int type) {
@@ -39,19 +41,25 @@ public class ScoreQuery : MonoBehaviour {
 		query = query.Limit(50);
 
 		query.FindAsync().ContinueWith(t => {
-			scoreString = string.Empty;
-			nameString = string.Empty;
-			IEnumerable<ParseObject> results = t.Result;
-			int i = 1;
-            if (scoreString == string.Empty) {
-            	foreach (var _result in results) {
-					if(_result["name"].ToString() != string.Empty){
-	                scoreString = scoreString + "-------------------------   ".Remove(0, Math.Max(0, _result["name"].ToString().PadRight(11).Substring(0, 10).TrimEnd(' ').Length - 2)) + _result["score"] + "\n";
-					nameString = nameString + i + " - " + _result["name"].ToString().PadRight(11).Substring(0, 10) + "\n";
-					i++;
-					}
+			lock (this) {
+				if (t.IsFaulted || t.IsCanceled) {
+					Debug.Log ("Score query failed: " + t.Exception);
+					return;
 				}
-				execute = true;
+				scoreString = string.Empty;
+				nameString = string.Empty;
+				IEnumerable<ParseObject> results = t.Result;
+				int i = 1;
+	            if (scoreString == string.Empty) {
+	            	foreach (var _result in results) {
+						if(_result["name"].ToString() != string.Empty){
+		                scoreString = scoreString + "-------------------------   ".Remove(0, Math.Max(0, _result["name"].ToString().PadRight(11).Substring(0, 10).TrimEnd(' ').Length - 2)) + _result["score"] + "\n";
+						nameString = nameString + i + " - " + _result["name"].ToString().PadRight(11).Substring(0, 10) + "\n";
+						i++;
+						}
+					}
+					execute = true;
+				}
 			}
 		});
 		

@@ -187,11 +187,14 @@ namespace UnityEngine {
 	public class WWW {
 		public string text = "";
 		public bool isDone;
+		public string error;
 
 		public WWW (string url) {
 			new HttpClient { Timeout = TimeSpan.FromSeconds (10) }.GetStringAsync (url).ContinueWith (t => {
 				if (t.Status == TaskStatus.RanToCompletion)
 					text = t.Result;
+				else
+					error = t.IsFaulted ? t.Exception.InnerException.Message : "Request timed out";
 				isDone = true;
 			});
 		}
