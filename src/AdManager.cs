@@ -83,13 +83,13 @@ public class AdManager : MonoBehaviour {
 	}
 
 	public void ShowRewardedAds(){
-		Advertisement.Show ("rewardedVideoZone", new ShowOptions{pause = false,resultCallback = new System.Action<ShowResult>(result => {
+		Advertisement.Show ("rewardedVideoZone", new ShowOptions{pause = false,resultCallback = result => {
 
 			if (result == ShowResult.Finished) {
 				adPlayed=true;
 				Debug.Log("Ad Played");
 			}
-		})
+		}
 
 		});
 	}

@@ -159,14 +159,14 @@ public class Localizer : MonoBehaviour {
 		foreach(GameObject g in FindObjectsOfType(typeof(GameObject))) {
 			
 			// A missing component converts to false, so only objects with a Text count.
-			if ( (Text)(g.GetComponent<Text> ()) ) {
+			if (g.GetComponent<Text> ()) {
 				len++;
 			}
 		}
 		
 
 		foreach(GameObject g in FindObjectsOfType(typeof(GameObject))) {
-			if ( (Text)(g.GetComponent<Text> ()) ) {
+			if (g.GetComponent<Text> ()) {
 				// stats must already hold at least as many entries as Text objects found, or
 				// indexing fails.
 				stats[text].statText = g.GetComponent<Text>();

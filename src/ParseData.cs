@@ -96,7 +96,7 @@ public class ParseData : MonoBehaviour {
 		for (int i = 0; i < 100; i++) {
 			if (PlayerPrefs.HasKey ("PlayData_" + i)) {
 				string key = "PlayData_" + i;
-				PlayData myPlayData = StoreObject2.Load<PlayData> (key) as PlayData;
+				PlayData myPlayData = StoreObject2.Load<PlayData> (key);
 				SendToGoogle(myPlayData, i);
 				int random = UnityEngine.Random.Range(0, 100);
 				if (random < 5) {
