@@ -24,7 +24,7 @@ public class Bomb : MonoBehaviour {
 	}
 
 	public void Explode() {
-		GameObject exp = Instantiate (expPrefab, transform.position, expPrefab.transform.rotation) as GameObject;
+		Instantiate (expPrefab, transform.position, expPrefab.transform.rotation);
 		Destroy (gameObject);
 	}
 }

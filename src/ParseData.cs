@@ -81,7 +81,6 @@ public class ParseData : MonoBehaviour {
 	}
 
 	void SendData(PlayData myPlayData){
-		bool bull = false;
 		int i = 0;
 		while (PlayerPrefs.HasKey("PlayData_" + i)) {
 			i = i + 1;
@@ -89,7 +88,7 @@ public class ParseData : MonoBehaviour {
 
 		ModifyData(myPlayData);
 		StoreObject2.Save("PlayData_" + i, myPlayData);
-		StartCoroutine("CheckInternetConnection",bull);
+		StartCoroutine("CheckInternetConnection",false);
 	}
 
 	void SendStoredPackages() {
@@ -125,7 +124,7 @@ public class ParseData : MonoBehaviour {
 			dataObject["score"] = playData.score;
 			dataObject["taps"] = playData.taps;
 			dataObject["ipAddress"] = playData.ipAddress;
-			Task saveTask = dataObject.SaveAsync().ContinueWith(task => {
+			dataObject.SaveAsync().ContinueWith(task => {
 				if (task.IsCanceled)
 				{
 				} 
@@ -136,8 +135,7 @@ public class ParseData : MonoBehaviour {
 	}
 
 	void SendToGoogle (PlayData playData, int i) {
-		long _score = playData.score;
-		PlayGamesPlatform.Instance.ReportScore (_score, LEADERBOARD_NAME, (bool success) => {
+		PlayGamesPlatform.Instance.ReportScore (playData.score, LEADERBOARD_NAME, (bool success) => {
 			if(success) {
 				Debug.Log ("Score submitted");
 				responsedRequestNumber = responsedRequestNumber + 1;

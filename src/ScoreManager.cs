@@ -120,8 +120,7 @@ public class ScoreManager : MonoBehaviour
 
 	public PlayData GeneratePlayData ()
 	{
-		PlayData playData = new PlayData ("noName", "noGen", sessionCount, score, taps, "NoIP");
-		return playData;
+		return new PlayData ("noName", "noGen", sessionCount, score, taps, "NoIP");
 	}
 
 	public void CalculateScore ()

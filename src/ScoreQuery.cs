@@ -33,11 +33,8 @@ public class ScoreQuery : MonoBehaviour {
 			time = -7;
 		else if (type == 3)
 			time = -365;
-		DateTime myTime = DateTime.UtcNow;
-		DateTime time2 = myTime.AddDays(time);
-		
 		ParseQuery<ParseObject> query = ParseObject.GetQuery("PlayData")
-		    .OrderByDescending("score").ThenByDescending("name").WhereGreaterThanOrEqualTo("createdAt",time2);
+		    .OrderByDescending("score").ThenByDescending("name").WhereGreaterThanOrEqualTo("createdAt",DateTime.UtcNow.AddDays(time));
 		query = query.Limit(50);
 
 		query.FindAsync().ContinueWith(t => {
