@@ -98,10 +98,10 @@ public class ScoreManager : MonoBehaviour
 
 	public void AnotherChance ()
 	{
-		GameObject tmpObj = Instantiate (playerPrefab, player.transform.position, player.transform.rotation) as GameObject;
-		GameObject obj = player;
-		player = tmpObj;
-		Destroy (obj);
+		GameObject newPlayer = Instantiate (playerPrefab, player.transform.position, player.transform.rotation) as GameObject;
+		GameObject oldPlayer = player;
+		player = newPlayer;
+		Destroy (oldPlayer);
 		GameObject.Find ("CameraBox").SendMessage ("SetTarget", player.transform);
 		gameStop = false;
 		player.SetActive (true);
